@@ -1,0 +1,8 @@
+using System.Web;
+
+namespace WebReports2
+{
+    public class DSingleJob: DSingle
+    {
+    }
+}

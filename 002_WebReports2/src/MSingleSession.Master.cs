@@ -1,0 +1,49 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+
+using System.Data.Odbc;
+
+namespace WebReports2
+{
+	/// <summary>
+    /// Summary description for MSingleSession.
+	/// </summary>
+    public class MSingleSession : MasterDataUI, IFlowDataProperties
+    {
+        #region Designer generated code
+
+        protected WUC_GridJobs dgGridJobs;
+        protected System.Web.UI.WebControls.ContentPlaceHolder BodyPlaceHolder;
+		#endregion
+
+        #region Properties
+
+        public DSingleSession PageData
+        {
+            get { return (DSingleSession)((PageDataUI)this.Page).PageData; }
+        }
+
+        #endregion
+
+        protected void Page_Load(object sender, EventArgs e)
+		{
+		}
+
+        #region IFlowDataProperties Members
+
+        public void BindParams()
+        {
+        }
+
+        public void BindData()
+        {
+            dgGridJobs.Refresh(PageData.dtJobs);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,17 @@
+namespace WebReports2
+{
+  using System.Web.UI.WebControls;
+  using GuiControls;
+
+  public partial class MStatic : MasterDataUI
+  {
+    /// <summary>
+    /// Master page with no menu.
+    /// </summary>
+    protected System.Web.UI.WebControls.ContentPlaceHolder BodyPlaceHolder;
+
+    protected void Page_Load(object sender, System.EventArgs e)
+    {
+    }
+  }
+}

@@ -1,0 +1,38 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+
+namespace WebReports2
+{
+	/// <summary>
+    /// Summary description for PGroupStaff.
+	/// </summary>
+    public class PGroupStaff : PageDataUI
+    {
+        protected void Page_Init(object sender, EventArgs e)
+        {
+            _PageData = new DGroupStaff();
+            _PageData.Page = this;
+        }
+
+        protected override void OnPreLoad(EventArgs e)
+        {
+            IsUserAccess = true;
+
+            base.OnPreLoad(e);
+        }
+
+        protected override string GetAccessID()
+        {
+            return ("Staff");
+        }
+
+		protected void Page_Load(object sender, EventArgs e)
+		{
+		}
+	}
+}

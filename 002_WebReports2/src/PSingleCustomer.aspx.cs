@@ -1,0 +1,31 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+
+namespace WebReports2
+{
+	/// <summary>
+	/// Summary description for PSingleCustomer.
+	/// </summary>
+	public class PSingleCustomer : PageDataUI
+	{
+		protected void Page_Init(object sender, EventArgs e)
+		{
+            _PageData = new DSingleCustomer();
+            _PageData.Page = this;
+        }
+
+        protected override void OnPreLoad(EventArgs e)
+        {
+            base.OnPreLoad(e);
+        }
+
+        protected void Page_Load(object sender, EventArgs e)
+		{
+		}
+	}
+}

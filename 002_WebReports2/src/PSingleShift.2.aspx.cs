@@ -1,0 +1,12 @@
+namespace WebReports2 {
+  public partial class PSingleShift: PageDataUI	{
+    protected void Page_Init(object sender, System.EventArgs e) {
+      _PageData = new DSingleShift();
+      _PageData.Page = Page;
+    }
+
+    protected void Page_Load(object sender, System.EventArgs e) {
+
+    }
+  }
+}

@@ -1,0 +1,68 @@
+using System;
+using System.Data;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.Design;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Data.Common;
+using System.Data.Odbc;
+using System.Web.Configuration;
+
+namespace WebReports2
+{
+    public class MOptions : MasterDataUI
+    {
+        protected System.Web.UI.WebControls.CheckBox CheckBoxEnableLocalHostAccessOnly;
+        protected System.Web.UI.WebControls.Label lblCurrencySign;
+        protected System.Web.UI.WebControls.TextBox editCurrencySign;
+        protected System.Web.UI.WebControls.RadioButtonList RadioButtonListPrinterProfile;
+        protected System.Web.UI.WebControls.Button ButtonSetOptions;
+        protected System.Web.UI.WebControls.Button ButtonCancelOptions;
+        protected System.Web.UI.WebControls.ContentPlaceHolder BodyPlaceHolder;
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (!IsPostBack)
+            {
+                String S = System.Web.Configuration.WebConfigurationManager.AppSettings["LocalAccessOnly"];
+                CheckBoxEnableLocalHostAccessOnly.Checked = (S.ToUpper() == "TRUE");
+
+                WebReports2.SysOptions OSO = new WebReports2.SysOptions((System.Data.Odbc.OdbcConnection)((this.Page as WebReports2.PageDataUI).PageData.Connection));
+                S = OSO.LoadOption("culture", "currency_sign");
+                if ((S != null)&&(S!="")) {
+				    editCurrencySign.Text = S;
+                }
+                S = OSO.LoadOption("printer", "colorprofile");
+                if ((S != null) && (S != ""))
+                {
+                    RadioButtonListPrinterProfile.SelectedIndex = Convert.ToInt32(S);
+                }
+            }
+
+            CheckBoxEnableLocalHostAccessOnly.Text = GRT("reports", "local_host_access_only");
+            lblCurrencySign.Text = GRT("global", "currency");
+            RadioButtonListPrinterProfile.Items[0].Text = GRT("reports", "print_color_color");
+            RadioButtonListPrinterProfile.Items[1].Text = GRT("reports", "print_color_grayscale");
+            RadioButtonListPrinterProfile.Items[2].Text = GRT("reports", "print_color_blackwhite");
+
+            ButtonSetOptions.Text = GRT("global", "ok");
+            ButtonCancelOptions.Text = GRT("global", "cancel");
+        }
+
+        protected void ButtonSetOptions_Click(object sender, EventArgs e)
+        {
+            System.Web.Configuration.WebConfigurationManager.AppSettings["LocalAccessOnly"] = (CheckBoxEnableLocalHostAccessOnly.Checked ? "TRUE" : "FALSE");
+
+            WebReports2.SysOptions OSO = new WebReports2.SysOptions((System.Data.Odbc.OdbcConnection)((this.Page as WebReports2.PageDataUI).PageData.Connection));
+            OSO.SaveOption("culture", "currency_sign", editCurrencySign.Text);
+            OSO.SaveOption("printer", "colorprofile", RadioButtonListPrinterProfile.SelectedIndex.ToString());
+        }
+
+        protected void ButtonCancelOptions_Click(object sender, EventArgs e)
+        {
+            Response.Redirect("PMainMenu.aspx", true);
+        }
+    }
+}
