@@ -36,7 +36,7 @@ namespace WebReports2
             }
             else
             {
-                m_Odbc = new OdbcConnection(System.Web.Configuration.WebConfigurationManager.AppSettings["TalvaFenDatabase"]);
+                m_Odbc = new OdbcConnection(System.Web.Configuration.WebConfigurationManager.AppSettings["TrueCafeDatabase"]);
             }
         }
 

@@ -102,6 +102,43 @@ namespace WebReports2 {
 		}
 	}
 
+	/// <summary>
+	/// Answers a page's export requests: the jobs of the page's period and filter sent as a download.
+	/// </summary>
+	public class DMain {
+		private Page _Page;
+
+		public DMain(Page aPage) {
+			_Page = aPage;
+		}
+
+		public void GetRequestedData(string aRequest) {
+			PageDataUI P = (PageDataUI)_Page;
+			// Loaded the way the page loads them: the period and filter from the masters, then Refresh.
+			P.Refresh();
+			DGroupJob D = (DGroupJob)P.PageData;
+			bool IsXLS = aRequest == "GroupJobXLS";
+
+			StringBuilder Html = new StringBuilder(CAux.LARGE_STRING_BUFFER);
+			Html.AppendFormat("<html><head><meta http-equiv=\"Content-Type\" content=\"text/html; charset=utf-8\"><title>{0}</title></head><body>", HttpUtility.HtmlEncode(D.ReportName)); Html.AppendLine();
+			Html.AppendLine("<table border=\"1\">");
+			Html.AppendFormat("<tr><th>{0}</th><th>{1}</th><th>{2}</th><th>{3}</th><th>{4}</th></tr>", D.GRT("global", "date"), D.GRT("visit", "caption"), D.GRT("servicelist", "service"), D.GRT("visit", "units"), D.GRT("visit", "amount")); Html.AppendLine();
+			foreach (DataRow Row in D.dtJobs.Rows) {
+				Html.AppendFormat("<tr><td>{0}</td><td>{1}</td><td>{2}</td><td>{3}</td><td>{4}</td></tr>", Row["real_start_time"], HttpUtility.HtmlEncode(Row["session_name"].ToString()), HttpUtility.HtmlEncode(Row["service_name"].ToString()), Row["amount"], Row["cost2"]); Html.AppendLine();
+			}
+			Html.AppendLine("</table></body></html>");
+			D.Connection.Close();
+
+			HttpResponse Response = _Page.Response;
+			Response.Clear();
+			Response.ContentType = IsXLS ? "application/vnd.ms-excel" : "text/html";
+			Response.ContentEncoding = Encoding.UTF8;
+			Response.AddHeader("Content-Disposition", string.Format("attachment; filename=jobs.{0}", IsXLS ? "xls" : "html"));
+			Response.Write(Html.ToString());
+			Response.End();
+		}
+	}
+
 	public class DOptions: DBase {
 		protected override string GetReportName() {
 			return GRT("main", "options");

@@ -54,7 +54,7 @@ namespace WebReports2
         {
             if (_Page != null)
             {
-                return CAux.GRT(_Page.Session["TalvaFenLocalConnection"], _Page.Session["LocalLanguage"], aSection, aRes, aDefault);
+                return CAux.GRT(_Page.Session["TrueCafeLocalConnection"], _Page.Session["LocalLanguage"], aSection, aRes, aDefault);
             }
             else
             {

@@ -2,7 +2,6 @@ namespace WebReports2
 {
   using System;
   using System.Web.UI;
-  using GuiControls;
 
   public partial class MGroupInventoryTurnover : MasterDataUI, IFlowDataProperties
   {

@@ -4,7 +4,6 @@ namespace WebReports2
   using System.Web.UI;
   using System.Web.UI.WebControls;
   using System.Web.UI.HtmlControls;
-  using GuiControls;
 
   public partial class MGroupTicket : MasterDataUI, IFlowDataProperties
   {

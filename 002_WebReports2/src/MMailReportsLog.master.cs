@@ -6,7 +6,6 @@ namespace WebReports2
   using System.Web.Hosting;
   using System.Web.UI.WebControls;
   using System.IO;
-  using GuiControls;
 
   public partial class MMailReportsLog : MasterDataUI
   {

@@ -3,7 +3,6 @@ namespace WebReports2
   using System;
   using System.Web.UI;
   using System.Web.UI.HtmlControls;
-  using GuiControls;
 
   /// <summary>
   /// Master page for the main report menu; hides or disables menu entries the signed-in user may

@@ -1,7 +1,6 @@
 namespace WebReports2
 {
   using System.Web.UI.WebControls;
-  using GuiControls;
 
   public partial class MStatic : MasterDataUI
   {

@@ -6,7 +6,6 @@ namespace WebReports2
   using System.Web.UI;
   using System.Web.UI.WebControls;
   using System.Web.UI.HtmlControls;
-  using GuiControls;
 
   public partial class MURLlog : MasterDataUI, IFlowDataProperties
   {

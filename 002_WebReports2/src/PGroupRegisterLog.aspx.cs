@@ -1,7 +1,6 @@
 namespace WebReports2
 {
   using System;
-  using GuiControls;
 
   public partial class PGroupRegisterLog : PageDataUI
   {

@@ -60,5 +60,16 @@ namespace WebReports2
             dgJobs.DataSource = Tbl;
             dgJobs.DataBind();
         }
+
+        /// <summary>
+        /// Both buttons hand the export kind to DMain by name; the string picks the output format.
+        /// </summary>
+        protected void btnGenerateXLS_Click(object sender, System.EventArgs e) {
+            new DMain(this.Page).GetRequestedData("GroupJobXLS");
+        }
+
+        protected void btnGenerateHTML_Click(object sender, System.EventArgs e) {
+            new DMain(this.Page).GetRequestedData("GroupJobHTML");
+        }
     }
 }

@@ -3,7 +3,6 @@ namespace WebReports2
   using System;
   using System.Web.UI.WebControls;
   using System.Data;
-  using GuiControls;
 
   public partial class WUC_GridServices : UserControlUI
   {

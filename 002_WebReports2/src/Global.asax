@@ -1,0 +1,1 @@
+<%@ Application Inherits="WebReports2.Global" Language="C#" %>
