@@ -28,7 +28,6 @@ cat > "$DATA_DIR/odbc/odbcinst.ini" <<INI
 [Microsoft Access Driver (*.mdb)]
 Description=Stand-in for the Microsoft Access ODBC driver (SQLite underneath)
 Driver=$ROOT/stubs/accessodbc/libaccessodbc.so
-Threading=2
 INI
 cat > "$DATA_DIR/odbc/odbc.ini" <<INI
 [TrueCafe]
