@@ -300,8 +300,7 @@ namespace WebReports2 {
     public void SaveToSession(string ID, HttpSessionState Session) {
       using (MemoryStream F = new MemoryStream()) {
         _bitmap.Save(F, ImageFormat.Png);
-        // GetBuffer returns the whole internal buffer, which can be longer than the PNG written.
-        byte[] O = F.GetBuffer();
+        byte[] O = F.ToArray();
         Session[ID] = O;
       }
     }

@@ -22,6 +22,12 @@ namespace TestCassiniUpdating
         //Event log for reporting messages to the Application Log
         EventLog eventLog = new EventLog();
 
+        //Run the update from the command line
+        static void Main()
+        {
+            new CassiniUpdating().Update();
+        }
+
         //Update this service
         public void Update()
         {
