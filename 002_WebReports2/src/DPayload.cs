@@ -212,7 +212,7 @@ namespace WebReports2
         }
         // d2 tracks the day, so job minutes stop once the spread crosses past the period's last
         // day.
-        d2 = d1;
+        d2 = d1.Date;
         hour = d1.Hour;
         firstStep = 60 - d1.Minute;
         if (serviceVisitDuration > firstStep)
