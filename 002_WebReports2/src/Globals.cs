@@ -139,7 +139,7 @@ namespace WebReports2 {
 		}
 
 		public static DbConnection CheckLocalDatabase() {
-			DbConnection Result = new OdbcConnection(string.Format("Driver={{Microsoft Access Driver (*.mdb)}};DBQ={0}", HostingEnvironment.MapPath("~\\local.mdb")));
+			DbConnection Result = new OdbcConnection(string.Format("Driver={{Microsoft Access Driver (*.mdb)}};DBQ={0}", HostingEnvironment.MapPath("~/local.mdb")));
 			try {
 				Result.Open();
 			} catch {

@@ -74,7 +74,7 @@ namespace WebReports2
                 StyleSolid.Visible = false;
                 imgLogo.Visible = false;
                 printpage.Visible = false;
-                SR = new StreamReader(MapPath(@"~\WebReports2Solid.css"));
+                SR = new StreamReader(MapPath("~/WebReports2Solid.css"));
                 Content = SR.ReadToEnd();
                 StyleSolidPageView.Visible = true;
                 StyleSolidPageView.InnerText = Content;
