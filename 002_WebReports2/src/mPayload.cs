@@ -12,6 +12,7 @@ namespace WebReports2
 	{
 		protected System.Web.UI.WebControls.ContentPlaceHolder ParamPlaceHolder;
 		protected WUC_PayloadByHour dgGridPayloadByHour;
+		protected WUC_Payloads dgGridPayloads;
 		protected System.Web.UI.WebControls.ContentPlaceHolder BodyPlaceHolder;
 
 		public DPayload PageData
@@ -37,6 +38,7 @@ namespace WebReports2
 		public void BindData()
 		{
 			dgGridPayloadByHour.Refresh(PageData.dtPayloadsByHours);
+			dgGridPayloads.Refresh(PageData.dtPayloads);
 
 			// bar
 			WebReports2.Chart Chrt = new WebReports2.Chart();
