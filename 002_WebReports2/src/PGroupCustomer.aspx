@@ -1,0 +1,1 @@
+<%@ Page Language="C#" MasterPageFile="~/MGroupCustomer.master" Inherits="WebReports2.PGroupCustomer" %>

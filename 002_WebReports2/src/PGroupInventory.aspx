@@ -1,0 +1,1 @@
+<%@ Page Language="C#" MasterPageFile="~/MGroupInventory.master" Inherits="WebReports2.PGroupInventory" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" MasterPageFile="~/MGroupInventoryTurnover.master" Inherits="WebReports2.PGroupInventoryTurnover" %>

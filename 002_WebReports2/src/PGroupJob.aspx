@@ -1,0 +1,1 @@
+<%@ Page Language="C#" MasterPageFile="~/MGroupJob.master" Inherits="WebReports2.PGroupJob" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" MasterPageFile="~/MGroupRegisterLog.master" Inherits="WebReports2.PGroupRegisterLog" %>

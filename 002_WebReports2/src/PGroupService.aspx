@@ -1,0 +1,1 @@
+<%@ Page Language="C#" MasterPageFile="~/MGroupService.master" Inherits="WebReports2.PGroupService" %>

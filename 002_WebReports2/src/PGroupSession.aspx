@@ -1,0 +1,1 @@
+<%@ Page Language="C#" MasterPageFile="~/MGroupSession.master" Inherits="WebReports2.PGroupSession" %>

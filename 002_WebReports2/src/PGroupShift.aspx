@@ -1,0 +1,1 @@
+<%@ Page Language="C#" MasterPageFile="~/MGroupShift.master" Inherits="WebReports2.PGroupShift" %>

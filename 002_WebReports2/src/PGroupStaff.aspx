@@ -1,0 +1,1 @@
+<%@ Page Language="C#" MasterPageFile="~/MGroupStaff.master" Inherits="WebReports2.PGroupStaff" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" MasterPageFile="~/MGroupTerminal.master" Inherits="WebReports2.PGroupTerminal" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" MasterPageFile="~/MGroupTicket.master" Inherits="WebReports2.PGroupTicket" %>

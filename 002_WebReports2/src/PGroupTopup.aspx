@@ -1,0 +1,1 @@
+<%@ Page Language="C#" MasterPageFile="~/MGroupTopup.master" Inherits="WebReports2.PGroupTopup" %>
