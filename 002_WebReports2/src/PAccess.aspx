@@ -1,0 +1,1 @@
+<%@ Page Language="C#" MasterPageFile="~/MAccess.master" Inherits="WebReports2.PAccess" %>
