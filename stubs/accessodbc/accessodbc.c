@@ -50,9 +50,6 @@ FWD(SQLBindCol, (SQLHSTMT h, SQLUSMALLINT c, SQLSMALLINT t, SQLPOINTER v, SQLLEN
 	(h, c, t, v, n, l))
 FWD(SQLBindParameter, (SQLHSTMT h, SQLUSMALLINT p, SQLSMALLINT io, SQLSMALLINT ct, SQLSMALLINT st,
 	SQLULEN sz, SQLSMALLINT dd, SQLPOINTER v, SQLLEN n, SQLLEN *l), (h, p, io, ct, st, sz, dd, v, n, l))
-FWD(SQLNumParams, (SQLHSTMT h, SQLSMALLINT *n), (h, n))
-FWD(SQLDescribeParam, (SQLHSTMT h, SQLUSMALLINT p, SQLSMALLINT *t, SQLULEN *sz, SQLSMALLINT *dd,
-	SQLSMALLINT *nl), (h, p, t, sz, dd, nl))
 FWD(SQLExecute, (SQLHSTMT h), (h))
 FWD(SQLNumResultCols, (SQLHSTMT h, SQLSMALLINT *n), (h, n))
 FWD(SQLRowCount, (SQLHSTMT h, SQLLEN *n), (h, n))
@@ -63,10 +60,6 @@ FWD(SQLMoreResults, (SQLHSTMT h), (h))
 FWD(SQLCloseCursor, (SQLHSTMT h), (h))
 FWD(SQLFreeStmt, (SQLHSTMT h, SQLUSMALLINT o), (h, o))
 FWD(SQLCancel, (SQLHSTMT h), (h))
-FWD(SQLTables, (SQLHSTMT h, SQLCHAR *c, SQLSMALLINT cn, SQLCHAR *s, SQLSMALLINT sn, SQLCHAR *t,
-	SQLSMALLINT tn, SQLCHAR *y, SQLSMALLINT yn), (h, c, cn, s, sn, t, tn, y, yn))
-FWD(SQLColumns, (SQLHSTMT h, SQLCHAR *c, SQLSMALLINT cn, SQLCHAR *s, SQLSMALLINT sn, SQLCHAR *t,
-	SQLSMALLINT tn, SQLCHAR *k, SQLSMALLINT kn), (h, c, cn, s, sn, t, tn, k, kn))
 
 /* ---- SQL text: Access date literals ---- */
 
@@ -259,13 +252,4 @@ SQLRETURN SQL_API SQLDriverConnect(SQLHDBC h, SQLHWND w, SQLCHAR *in, SQLSMALLIN
 	SQLSMALLINT outmax, SQLSMALLINT *outlen, SQLUSMALLINT how)
 {
 	return drvconnect(h, w, (char *)in, n == SQL_NTS ? strlen((char *)in) : (size_t)n, out, outmax, outlen, how);
-}
-
-SQLRETURN SQL_API SQLConnect(SQLHDBC h, SQLCHAR *dsn, SQLSMALLINT n, SQLCHAR *uid, SQLSMALLINT un,
-	SQLCHAR *pwd, SQLSMALLINT pn)
-{
-	char s[300];
-	(void)uid, (void)un, (void)pwd, (void)pn;
-	snprintf(s, sizeof s, "DSN=%.*s", n == SQL_NTS ? 255 : n, (char *)dsn);
-	return drvconnect(h, NULL, s, strlen(s), NULL, 0, NULL, SQL_DRIVER_NOPROMPT);
 }
