@@ -73,12 +73,17 @@ namespace WebReports2.Tests
         Assert.Contains("value=\"OMT\"", again.Body);
         Assert.Matches("LocalHostAccessOnly\"[^>]*checked", again.Body);
         Assert.Matches("value=\"0\" checked", again.Body);
+        Assert.Equal("403", Site.StatusFrom("127.0.0.2", "403"));
+        Assert.Equal("403", Site.StatusFrom("127.0.0.2", "403", "PGroupCustomer.aspx?span=today"));
+        Assert.Equal("200", Site.StatusFrom("127.0.0.1", "200"));
+        Assert.Matches("LocalHostAccessOnly\"[^>]*checked", Site.SignIn().Get("POptions.aspx").Body);
         Assert.Contains("OMT12.50", b.Get("PGroupCustomer.aspx?span=today").Body);
         Assert.Contains("WebReports2PrintColor.css", b.Get("PGroupCustomer.aspx?span=today&pageview=solid").Body);
         Assert.Contains("PMainMenu.aspx", b.Post(again, "ButtonCancelOptions").Url);
       }
       finally { b.Post(before, "ButtonSetOptions"); }
       Assert.DoesNotContain("OMT", b.Get("POptions.aspx").Body);
+      Assert.Equal("200", Site.StatusFrom("127.0.0.2", "200"));
     }
 
     [Fact]

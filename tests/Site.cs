@@ -46,6 +46,20 @@ namespace WebReports2.Tests
       return b;
     }
 
+    /// <summary>The status of a page (PLogin.aspx unless named) asked from the given address, once it is the expected one (the site
+    /// restarts when web.config changes).</summary>
+    public string StatusFrom(string address, string expected, string path = "PLogin.aspx")
+    {
+      string status = null;
+      for (int i = 0; i < 60 && status != expected; i++)
+      {
+        if (i > 0) System.Threading.Thread.Sleep(1000);
+        var psi = new ProcessStartInfo("curl", "-s -o /dev/null -w %{http_code} --interface " + address + " \"" + Url(path) + "\"") { RedirectStandardOutput = true, UseShellExecute = false };
+        using (var p = Process.Start(psi)) { status = p.StandardOutput.ReadToEnd(); p.WaitForExit(); }
+      }
+      return status;
+    }
+
     public static string Today(int days = 0, int hours = 12) { return DateTime.Today.AddDays(days).AddHours(hours).ToString("yyyy-MM-dd HH:mm:ss"); }
   }
 

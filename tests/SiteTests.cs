@@ -138,20 +138,6 @@ namespace WebReports2.Tests
       finally { Site.Sql("delete from sys_options where section = 'printer' and name = 'colorprofile';"); }
     }
 
-    /// <summary>The status of PLogin.aspx asked from the given address, once it is the expected one (the site
-    /// restarts when web.config changes).</summary>
-    string StatusFrom(string address, string expected)
-    {
-      string status = null;
-      for (int i = 0; i < 60 && status != expected; i++)
-      {
-        if (i > 0) System.Threading.Thread.Sleep(1000);
-        var psi = new ProcessStartInfo("curl", "-s -o /dev/null -w %{http_code} --interface " + address + " " + Site.Url("PLogin.aspx")) { RedirectStandardOutput = true, UseShellExecute = false };
-        using (var p = Process.Start(psi)) { status = p.StandardOutput.ReadToEnd(); p.WaitForExit(); }
-      }
-      return status;
-    }
-
     [Fact]
     public void LocalAccessOnlyRefusesOtherAddresses()
     {
@@ -160,11 +146,11 @@ namespace WebReports2.Tests
       try
       {
         File.WriteAllText(file, config.Replace("\"LocalAccessOnly\" value=\"FALSE\"", "\"LocalAccessOnly\" value=\"TRUE\""));
-        Assert.Equal("403", StatusFrom("127.0.0.2", "403"));
-        Assert.Equal("200", StatusFrom("127.0.0.1", "200"));
+        Assert.Equal("403", Site.StatusFrom("127.0.0.2", "403"));
+        Assert.Equal("200", Site.StatusFrom("127.0.0.1", "200"));
       }
       finally { File.WriteAllText(file, config); }
-      Assert.Equal("200", StatusFrom("127.0.0.2", "200"));
+      Assert.Equal("200", Site.StatusFrom("127.0.0.2", "200"));
     }
 
     [Fact]

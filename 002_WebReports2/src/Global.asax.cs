@@ -22,7 +22,7 @@ namespace WebReports2
 
 		protected void Application_Start(Object sender, EventArgs e)
 		{
-    
+            Application["LocalAccessOnly"] = System.Web.Configuration.WebConfigurationManager.AppSettings["LocalAccessOnly"];
 		}
  
 		protected void Session_Start(Object sender, EventArgs e)
@@ -38,7 +38,7 @@ namespace WebReports2
         {
             HttpApplication app = sender as HttpApplication;
 
-            string localAccessOnly = System.Web.Configuration.WebConfigurationManager.AppSettings["LocalAccessOnly"];
+            string localAccessOnly = (string)app.Application["LocalAccessOnly"];
 
             if ((localAccessOnly.ToUpper() == "TRUE") && !IsLocalRequest(app.Context.Request))
                 throw new HttpException(403, "Remote access is prohibited");

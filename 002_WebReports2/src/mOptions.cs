@@ -26,7 +26,7 @@ namespace WebReports2
         {
             if (!IsPostBack)
             {
-                String S = System.Web.Configuration.WebConfigurationManager.AppSettings["LocalAccessOnly"];
+                String S = (String)Application["LocalAccessOnly"];
                 CheckBoxEnableLocalHostAccessOnly.Checked = (S.ToUpper() == "TRUE");
 
                 WebReports2.SysOptions OSO = new WebReports2.SysOptions((System.Data.Odbc.OdbcConnection)((this.Page as WebReports2.PageDataUI).PageData.Connection));
@@ -53,7 +53,7 @@ namespace WebReports2
 
         protected void ButtonSetOptions_Click(object sender, EventArgs e)
         {
-            System.Web.Configuration.WebConfigurationManager.AppSettings["LocalAccessOnly"] = (CheckBoxEnableLocalHostAccessOnly.Checked ? "TRUE" : "FALSE");
+            Application["LocalAccessOnly"] = (CheckBoxEnableLocalHostAccessOnly.Checked ? "TRUE" : "FALSE");
 
             WebReports2.SysOptions OSO = new WebReports2.SysOptions((System.Data.Odbc.OdbcConnection)((this.Page as WebReports2.PageDataUI).PageData.Connection));
             OSO.SaveOption("culture", "currency_sign", editCurrencySign.Text);
