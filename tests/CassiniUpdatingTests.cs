@@ -79,10 +79,13 @@ namespace WebReports2.Tests
       }
     }
 
-    [Fact]
-    public void InstallutilCommitUpdatesCassini()
+    [Theory]
+    [InlineData("Running")]
+    [InlineData("Stopped")]
+    public void InstallutilCommitUpdatesCassini(string statusBefore)
     {
       MakeService(true);
+      File.WriteAllText(Path.Combine(tmp, "state", "UltiDev Cassini Web Server for ASP.NET 2.0"), statusBefore);
       Assert.Contains("OnCommitted", Run("001_CassiniUpdatingTo32/src/bin", "mono", InstallUtil + " CassiniUpdatingTo32.dll"));
       AssertUpdated();
     }
@@ -98,6 +101,26 @@ namespace WebReports2.Tests
       Assert.Contains("Object reference", log[1]);
       Assert.Equal(Exes, Directory.GetFiles(Cassini).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
       Assert.All(Exes, exe => Assert.Contains("the old", File.ReadAllText(Path.Combine(Cassini, exe))));
+    }
+
+    // A copy of the built updater without the new UltiDevCassinWebServer2a.exe: its copy fails after the old
+    // one was moved to its backup name, so the update stops there and the service is not started.
+    [Theory]
+    [InlineData("001_CassiniUpdatingTo32/src/bin", InstallUtil + " CassiniUpdatingTo32.dll")]
+    [InlineData("002_WebReports2/src/TestCassiniUpdating/bin", "TestCassiniUpdating.exe")]
+    public void FailedCopyIsNotReportedAsUpdated(string bin, string args)
+    {
+      MakeService(true);
+      string setup = Path.Combine(tmp, "setup");
+      Directory.CreateDirectory(setup);
+      foreach (var f in Directory.GetFiles(Path.Combine(Root(), bin)).Where(f => !f.EndsWith(Exes[1])))
+        File.Copy(f, Path.Combine(setup, Path.GetFileName(f)));
+      Run(setup, "mono", args);
+      var log = EventLog();
+      Assert.Equal(2, log.Length);
+      Assert.Equal("Cassini Web Server service is stopped", log[0]);
+      Assert.Contains(Exes[1], log[1]);
+      Assert.Equal("Stopped", ServiceStatus());
     }
 
     [Fact]

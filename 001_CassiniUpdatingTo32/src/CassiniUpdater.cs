@@ -42,9 +42,9 @@ namespace CassiniUpdatingTo32
                 ServiceController sc = new ServiceController(ServiceForCassiniWebServer);
                 try
                 {
-                    // Stop is skipped when a stop is already pending; the wait below then covers
-                    // both cases.
-                    if (sc.Status != ServiceControllerStatus.StopPending)
+                    // Stop is skipped when the service is stopped or a stop is already pending; the
+                    // wait below then covers all cases.
+                    if (sc.Status != ServiceControllerStatus.StopPending && sc.Status != ServiceControllerStatus.Stopped)
                     {
                         sc.Stop();
                     }
@@ -88,8 +88,8 @@ namespace CassiniUpdatingTo32
                 try
                 {
                     sc.Start ();
-                    // Waits with no timeout, so setup blocks until the service reaches Running.
-                    sc.WaitForStatus(ServiceControllerStatus.Running);
+                    // Throws on timeout after 15 seconds, which logs the error.
+                    sc.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds(15));
                 }
                 catch (Exception e)
                 {
@@ -118,20 +118,18 @@ namespace CassiniUpdatingTo32
                     {
                         fileInfo = new FileInfo(oldFiles[0]);
                         // The existing file is renamed rather than deleted, e.g. backup-2024-01-05
-                        // 03-07-09-UltiDevCassinWebServer2.exe. The "hh" format is 12-hour, so
-                        // runs twelve hours apart map to the same name and the move then fails.
-                        fileInfo.MoveTo(string.Format("{0}\\backup-{2}-{1}",intoFolder, FileName, DateTime.Now.ToString("yyyy-MM-dd hh-mm-ss")));
+                        // 15-07-09-UltiDevCassinWebServer2.exe.
+                        fileInfo.MoveTo(string.Format("{0}\\backup-{2}-{1}",intoFolder, FileName, DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss")));
                     }
 
                     fileInfo = new FileInfo(string.Format("{0}\\{1}", fromFolder, FileName));
-                    // Errors here are only logged, so UpdateTo32 still reports the service as
-                    // updated even if a copy failed.
+                    // Errors here go on to UpdateTo32, which logs them and stops the update.
                     fileInfo.CopyTo(string.Format("{0}\\{1}", intoFolder, FileName), true);
 
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
-                    eventLog.WriteEntry(e.Message);
+                    throw;
                 }
 
         }

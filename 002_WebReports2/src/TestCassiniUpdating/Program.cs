@@ -81,7 +81,7 @@ namespace TestCassiniUpdating
             try
             {
                 serviceController.Start();
-                serviceController.WaitForStatus(ServiceControllerStatus.Running);
+                serviceController.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds(15));
             }
             catch (Exception ex)
             {
@@ -105,14 +105,14 @@ namespace TestCassiniUpdating
                 {
                     // move the existing file to a backup name
                     FileInfo fiTemp = new FileInfo(myFiles[0]);
-                    fiTemp.MoveTo(string.Format(@"{0}\backup-{2}-{1}", intoFolder, FileName, DateTime.Now.ToString("yyyy-MM-dd hh-mm-ss")));
+                    fiTemp.MoveTo(string.Format(@"{0}\backup-{2}-{1}", intoFolder, FileName, DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss")));
                 }
                 FileInfo fiNewFile = new FileInfo(string.Format(@"{0}\{1}", fromFolder, FileName));
                 fiNewFile.CopyTo(string.Format(@"{0}\{1}", intoFolder, FileName), true);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                eventLog.WriteEntry(ex.Message);
+                throw;
             }
         }
     }
