@@ -133,14 +133,17 @@ namespace WebReports2
           break;
         } //1 : Format is zip
       } //switch
-      SmtpClient MailClient = new SmtpClient(m_SMTPServerName, Convert.ToInt32(m_SMTPServerPort));
-      MailClient.UseDefaultCredentials = false;
-      NetworkCredential credential = new NetworkCredential(m_CredentialUser, m_CredentialPassword);
-      MailClient.Credentials = credential;
-      // Int32.MaxValue makes the send wait practically without limit.
-      MailClient.Timeout = Int32.MaxValue;
-      MailClient.EnableSsl = m_EnableSSL;
-      MailClient.Send(TheMail);
+      // Both are released after the send, also when it throws; the message releases its attachment.
+      using (TheMail)
+      using (SmtpClient MailClient = new SmtpClient(m_SMTPServerName, Convert.ToInt32(m_SMTPServerPort))) {
+        MailClient.UseDefaultCredentials = false;
+        NetworkCredential credential = new NetworkCredential(m_CredentialUser, m_CredentialPassword);
+        MailClient.Credentials = credential;
+        // Int32.MaxValue makes the send wait practically without limit.
+        MailClient.Timeout = Int32.MaxValue;
+        MailClient.EnableSsl = m_EnableSSL;
+        MailClient.Send(TheMail);
+      }
       return TheCountOfBytes;
     }
 

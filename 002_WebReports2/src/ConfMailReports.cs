@@ -48,22 +48,28 @@ namespace WebReports2
         public void SaveConfKey(string ConfKey, string ConfVal)
         {
             m_Odbc.Open();
-            OdbcCommand cmSelect = m_Odbc.CreateCommand();
-            cmSelect.CommandText = string.Format(cSQLSelectMailOption, SqlText(ConfKey));
+            try
+            {
+                OdbcCommand cmSelect = m_Odbc.CreateCommand();
+                cmSelect.CommandText = string.Format(cSQLSelectMailOption, SqlText(ConfKey));
 
-            if (cmSelect.ExecuteScalar() != null) // value is available
-            {
-                OdbcCommand cmUpdate = m_Odbc.CreateCommand();
-                cmUpdate.CommandText = string.Format(cSQLUpdateMailOption, SqlText(ConfKey), SqlText(ConfVal));
-                cmUpdate.ExecuteNonQuery();
+                if (cmSelect.ExecuteScalar() != null) // value is available
+                {
+                    OdbcCommand cmUpdate = m_Odbc.CreateCommand();
+                    cmUpdate.CommandText = string.Format(cSQLUpdateMailOption, SqlText(ConfKey), SqlText(ConfVal));
+                    cmUpdate.ExecuteNonQuery();
+                }
+                else
+                {
+                    OdbcCommand cmInsert = m_Odbc.CreateCommand();
+                    cmInsert.CommandText = string.Format(cSQLInsertMailOption , SqlText(ConfKey), SqlText(ConfVal));
+                    cmInsert.ExecuteNonQuery();
+                }
             }
-            else
+            finally
             {
-                OdbcCommand cmInsert = m_Odbc.CreateCommand();
-                cmInsert.CommandText = string.Format(cSQLInsertMailOption , SqlText(ConfKey), SqlText(ConfVal));
-                cmInsert.ExecuteNonQuery();
+                m_Odbc.Close();
             }
-            m_Odbc.Close();
         }
 
 
@@ -71,15 +77,20 @@ namespace WebReports2
         {
             string myVal = "";
             m_Odbc.Open();
-            OdbcCommand cmSelect = m_Odbc.CreateCommand();
-            cmSelect.CommandText = string.Format(cSQLSelectMailOption,  SqlText(ConfKey));
-            object oTemp = cmSelect.ExecuteScalar();
-            if (oTemp != null)
+            try
             {
-                myVal = System.Convert.ToString(oTemp);
+                OdbcCommand cmSelect = m_Odbc.CreateCommand();
+                cmSelect.CommandText = string.Format(cSQLSelectMailOption,  SqlText(ConfKey));
+                object oTemp = cmSelect.ExecuteScalar();
+                if (oTemp != null)
+                {
+                    myVal = System.Convert.ToString(oTemp);
+                }
             }
-            
-            m_Odbc.Close();
+            finally
+            {
+                m_Odbc.Close();
+            }
             return myVal;
         }
 

@@ -133,6 +133,7 @@ namespace WebReports2 {
 			} catch {
 				// Returns null instead of throwing when the database cannot be opened; callers
 				// must check.
+				Result.Dispose();
 				Result = null;
 			}
 			return Result;

@@ -35,6 +35,7 @@ namespace WebReports2
         }
         catch { 
           // A failed open leaves a null connection, so the report shows no data.
+          if (ConnectionTraffic != null) ConnectionTraffic.Dispose();
           ConnectionTraffic = null;
         }
         Session["ConnectionTraffic"] = ConnectionTraffic;
