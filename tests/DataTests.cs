@@ -59,7 +59,7 @@ namespace WebReports2.Tests
     /// A small cafe: today customer anna's session 1 (10:00-11:30, shift 1 of staff olga) used 90 minutes of
     /// terminal time on PC1 (cost 200, 10% off) and 2 colas (cost 20, 50% off), paid 30, topped up 100 and got
     /// 20 promotion; ten days ago session 2 (shift 2) used 15 minutes on PC2 (cost 50), paid 7, topped up 40.
-    /// Colas in stock: +10 ten days ago, +5 and -1 today.
+    /// Colas in stock: +10 ten days ago, +5 and -1 today; an old inventory row of colas closed fifty days ago.
     /// </summary>
     void Cafe()
     {
@@ -72,7 +72,7 @@ namespace WebReports2.Tests
         " (1, 1, 1, " + At(0, 10) + ", " + At(0, 10) + ", 90, 200, 10), (1, 2, 1, " + At(0, 10) + ", " + At(0, 10) + ", 2, 20, 50), (2, 1, 2, " + At(-10, 10) + ", " + At(-10, 10) + ", 15, 50, 0);" +
         "insert into paid (r_visit, r_shift, bdate, amount) values (1, 1, " + At(0) + ", 30), (2, 2, " + At(-10) + ", 7);" +
         "insert into balance_change (r_client, r_shift, reg_date, delta, real_cash) values (10, 1, " + At(0) + ", 100, 'Y'), (10, 1, " + At(0) + ", 20, 'N'), (10, 2, " + At(-10) + ", 40, 'Y');" +
-        "insert into inventory (recno, r_service) values (1, 2);" +
+        "insert into inventory (recno, r_service, mdate) values (1, 2, null), (2, 2, " + At(-50) + ");" +
         "insert into inventory_trans (r_inventory, bdate, quantity) values (1, " + At(-10) + ", 10), (1, " + At(0, 9) + ", 5), (1, " + At(0, 9) + ", -1);");
     }
 
@@ -99,6 +99,14 @@ namespace WebReports2.Tests
       Assert.Equal(ReportPages + AdmPages, signIn("boss", "admin"));
       Assert.Null(signIn("admin", "wrong"));
       Assert.Null(signIn("cust", "admin"));
+    }
+
+    [Fact]
+    public void AFailingQueryIsAnErrorNotAnEmptyReport()
+    {
+      Cafe();
+      Sql("drop table job;");
+      Assert.Throws<OdbcException>(() => Run(new DGroupService(), "today"));
     }
 
     [Fact]
@@ -240,6 +248,14 @@ namespace WebReports2.Tests
       Assert.Equal(100.0 * jobAt10 / planAt10, (double)ten["payload"], 6);
       Assert.Equal(jobInSpans, d.dtPayloads.Rows.Cast<DataRow>().Sum(r => (int)r["minutes_of_job"]));
       if (span != "alltime") Assert.Equal(2 * 1440 * Span(span).Days, d.dtPayloads.Rows.Cast<DataRow>().Sum(r => (int)r["minutes_of_plan"]));
+    }
+
+    [Fact]
+    public void PayloadPlansATerminalRemovedOnTheLastDayUntilItsRemoval()
+    {
+      Sql("insert into station (recno, name, bdate, mdate) values (1, 'PC1', " + At(-100, 0) + ", " + At(-8, 12) + ");");
+      DPayload d = Run(new DPayload(), "custom");
+      Assert.Equal(new[] { 300, 240 }, new[] { (int)d.dtPayloadsByHours.Rows[10]["minutes_of_plan"], (int)d.dtPayloadsByHours.Rows[13]["minutes_of_plan"] });
     }
 
     [Fact]

@@ -20,20 +20,20 @@ namespace WebReports2.Tests
       // A staff member's shift (stop counted 240 against 250 calculated), one session of customer dt_zoe with 90
       // minutes of terminal time ($30) and two coffees ($10, 50% off), $40 paid, top-ups $100 cash and $15 promotion.
       Site.Sql(string.Format(@"
-        delete from client where recno in (6101, 6102); delete from shift where recno = 6101; delete from visit where recno = 6101;
+        delete from client where recno in (6101, 6102); delete from shift where recno in (6101, 6102); delete from visit where recno = 6101;
         delete from service where recno in (6101, 6102); delete from station where recno = 6101; delete from job where recno in (6101, 6102);
         delete from paid where recno = 6101; delete from balance_change where recno in (6101, 6102);
-        delete from inventory where recno = 6101; delete from inventory_trans where recno = 6101;
+        delete from inventory where recno in (6101, 6102); delete from inventory_trans where recno = 6101;
         insert into client (recno, nick, fname, access_vector, customer_type, payment, r_owner, r_service_plan, balance, bdate)
           values (6101, 'dt_staff', null, '1000000000', 1, 2, 3, 1, 0, '{0}'), (6102, 'dt_zoe', 'Zoe Detail', '0000000000', 0, 2, 3, 1, 0, '{0}');
         insert into service values (6101, 'dt-time', 5, 2, '{0}', '{5}'), (6102, 'dt-coffee', 1, 1, '{0}', '{5}');
         insert into station values (6101, 'dt-terminal', '{0}', '{6}');
-        insert into shift values (6101, 1, 6101, 6101, '{1}', '{4}', 100, 100, 40, 250, 240);
+        insert into shift values (6101, 1, 6101, 6101, '{1}', '{4}', 100, 100, 40, 250, 240), (6102, 1, 6101, null, '{4}', null, 240, 240, 0, null, null);
         insert into visit values (6101, 'dt-session', 6102, 6101, 6101, 1, '{2}', '{3}', 0, 40, 'N');
         insert into job values (6101, 6101, 6101, 6101, '{2}', '{2}', 90, 30, 0), (6102, 6101, 6102, 6101, '{7}', '{7}', 2, 10, 50);
         insert into paid values (6101, 6101, 6101, '{3}', 40);
         insert into balance_change values (6101, 6102, 6101, '{8}', 100, 'Y', ''), (6102, 6102, 6101, '{8}', 15, 'N', '');
-        insert into inventory values (6101, 6102, null);
+        insert into inventory values (6101, 6102, null), (6102, 6102, '{1}');
         insert into inventory_trans values (6101, 6101, 6101, '{8}', 50);",
         At(0), At(8), At(10), At(11, 30), At(20), At(23), At(24), At(10, 30), At(9)));
     }
@@ -131,7 +131,7 @@ namespace WebReports2.Tests
       Assert.Contains(">dt-time</a>", get("PSingleTerminal.aspx?recno=6101").Body);
       Assert.Contains("href=\"PSingleShift.aspx?recno=6101\"", get("PSingleStaff.aspx?recno=6101").Body);
       WebPage inventory = get("PSingleInventory.aspx?recno=6102");
-      HasRow(inventory, "<td>dt_staff</td><td>-2</td>");
+      Assert.Single(Regex.Matches(inventory.Body, "<td>dt_staff</td><td>-2</td>"));
       HasRow(inventory, "<td>dt_staff</td><td>50</td>");
 
       // Start calc and fact agree, stop ones differ: only those are red.
@@ -142,14 +142,17 @@ namespace WebReports2.Tests
       HasRow(shift, "<a href=\"PSingleSession.aspx\\?recno=6101\">6101</a></td><td[^>]*><a href=\"PSingleShift.aspx\\?recno=6101\">6101</a></td><td>[^<]*40\\.00</td>");
       Assert.Contains(">dt_zoe</a>", shift.Body);
       Assert.Contains(">dt-coffee</a>", shift.Body);
+      // A shift still open has no stop operator.
+      Assert.Contains("Shift: 6102, dt_staff", get("PSingleShift.aspx?recno=6102").Body);
 
       // Every single-page link on today's details opens.
       foreach (Match m in Regex.Matches(b.Get("PTotalsDetails.aspx?span=" + Span).Body, "href=\"(PSingle\\w+\\.aspx\\?recno=\\d+)\""))
         Assert.Contains("TalvaFen. ", get(m.Groups[1].Value).Body);
 
-      // A record that does not exist has no page: the single pages read its fields.
+      // A record that does not exist, or a number that is not one, gives an empty page.
       foreach (string single in new[] { "Customer", "Session", "Service", "Terminal", "Shift", "Staff", "Inventory" })
-        Assert.Equal(500, b.Get("PSingle" + single + ".aspx?recno=999999").Status);
+        foreach (string recno in new[] { "999999", "6102x" })
+          Assert.Contains("TalvaFen. ", get("PSingle" + single + ".aspx?recno=" + recno).Body);
     }
   }
 }

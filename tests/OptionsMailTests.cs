@@ -167,6 +167,10 @@ namespace WebReports2.Tests
       Func<int> sent = () => Smtp.Mails().Count(m => m.Contains(marker));
       try
       {
+        Site.Sql(set("00:00") + "delete from sys_options where section = 'mailoptions' and name = 'period';");
+        Assert.Contains("Parameters period of sending mail is not defined", Site.NewBrowser().Get("MailStatAndGo.aspx").Body);
+        Assert.Equal("", Site.SqlValue(prior));
+
         Site.Sql(set("23:59:59"));
         Assert.Contains("Success", Site.NewBrowser().Get("MailStatAndGo.aspx").Body);
         Assert.Equal("", Site.SqlValue(prior));

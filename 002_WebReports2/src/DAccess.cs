@@ -60,8 +60,9 @@ namespace WebReports2
                     qry.ExecuteNonQuery();
                 }
             }
-            catch // Don't need
+            catch
             {
+                throw;
             }
         }
     }

@@ -210,13 +210,14 @@ namespace WebReports2 {
       Font BigFont = new Font("Arial", 14, FontStyle.Bold);
       Brush BackgroundBrush = new SolidBrush(BackgroundColor);
       Brush Bar1Brush = new SolidBrush(BarColor1);
+      Brush FontBrush = new SolidBrush(FontColor);
       // Create the bitmap and graphics
       _bitmap = new Bitmap(Width, Height);
       Graphics bitmapGraphics = Graphics.FromImage(_bitmap);
       // Draw frame & title
       bitmapGraphics.FillRectangle(BackgroundBrush, 0, 0, Width, Height);
       bitmapGraphics.DrawRectangle(BorderPen, 0, 0, Width - 1, Height - 1);
-      bitmapGraphics.DrawString(Title, BigFont, new SolidBrush(FontColor), new PointF(BodyRect.X, cDefaultCaptionTop));
+      bitmapGraphics.DrawString(Title, BigFont, FontBrush, new PointF(BodyRect.X, cDefaultCaptionTop));
       // Draw data
       // variants
       if (Style == ChartStyle.Bars) {
@@ -242,7 +243,7 @@ namespace WebReports2 {
           bitmapGraphics.FillRectangle(Bar1Brush, BarRect);
           bitmapGraphics.DrawRectangle(BorderPen, BarRect);
           // Caption
-          bitmapGraphics.DrawString(Item.Base, NormalFont, new SolidBrush(FontColor), new PointF(X, Y + H + cAxisCaptionMargin));
+          bitmapGraphics.DrawString(Item.Base, NormalFont, FontBrush, new PointF(X, Y + H + cAxisCaptionMargin));
         }
       }
       if (Style == ChartStyle.Pie) {
@@ -273,15 +274,17 @@ namespace WebReports2 {
           Ang2 = 3.6 * PieItemValue;
           // Colors repeat after 8 entries, which matches the 8-slice limit.
           int C = i % cPieColors.Length;
-          bitmapGraphics.FillPie(new SolidBrush(cPieColors[C]), PieRect, (float)Ang1, (float)Ang2);
+          Brush PieBrush = new SolidBrush(cPieColors[C]);
+          bitmapGraphics.FillPie(PieBrush, PieRect, (float)Ang1, (float)Ang2);
           bitmapGraphics.DrawPie(BorderPen, PieRect, (float)Ang1, (float)Ang2);
           Ang1 += Ang2;
           // Legend
           Rectangle LegendRect = new Rectangle(PieRect.Right + cPieLegendColumnMargin, PieRect.Top + i * cPieLegendItemSpan, cPieLegendBoxWidth, cPieLegendBoxWidth);
-          bitmapGraphics.FillRectangle(new SolidBrush(cPieColors[C]), LegendRect);
+          bitmapGraphics.FillRectangle(PieBrush, LegendRect);
+          PieBrush.Dispose();
           bitmapGraphics.DrawRectangle(BorderPen, LegendRect);
           bitmapGraphics.DrawString(string.Format("{0}% {1}", Math.Round(PieItemValue), PieItemCaption),
-            NormalFont, new SolidBrush(FontColor), LegendRect.Right + cPieLegendBoxSpan, LegendRect.Top - 2);
+            NormalFont, FontBrush, LegendRect.Right + cPieLegendBoxSpan, LegendRect.Top - 2);
           // Count to move next
           PercSum += Item.Percent1;
           // Stop if the value sum achieved the limit
@@ -289,6 +292,10 @@ namespace WebReports2 {
             break;
         }
       }
+      // Release the drawing tools; the bitmap stays for saving
+      bitmapGraphics.Dispose();
+      BorderPen.Dispose(); NormalFont.Dispose(); BigFont.Dispose();
+      BackgroundBrush.Dispose(); Bar1Brush.Dispose(); FontBrush.Dispose();
     }
 
     public void Save(string aFileName) {

@@ -10,7 +10,8 @@ namespace WebReports2
         /// <summary>
         /// Opening balance (bal1) is stock transactions before the period minus jobs before it,
         /// counted only for inventory rows with a null mdate. Inflow is positive transactions in
-        /// the period. Outflow is jobs plus negated negative transactions. For example, bal1 10, in
+        /// the period. Outflow is jobs (matched to the inventory row with a null mdate, so each
+        /// counts once) plus negated negative transactions. For example, bal1 10, in
         /// 5 and out 3 give bal2 12.
         /// </summary>
         public const String cSQLInventoryTurnover = 
@@ -25,7 +26,7 @@ namespace WebReports2
             "where i.mdate is null and it.r_inventory = i.recno and (it.bdate < #{0}#) " +
             "union all " +
             "select j.r_service, 0 as amount_bal1, 0 as amount_in, j.amount as amount_out from job j, inventory i " +
-            "where i.r_service = j.r_service and (j.start_time >= #{0}# and j.start_time < #{1}# + 1) " +
+            "where i.mdate is null and i.r_service = j.r_service and (j.start_time >= #{0}# and j.start_time < #{1}# + 1) " +
             "union all " +
             "select i.r_service, 0 as amount_bal1, it.quantity as amount_in, 0 as amount_out from inventory i, inventory_trans it " +
             "where it.r_inventory = i.recno and it.quantity > 0 and (it.bdate >= #{0}# and it.bdate < #{1}# + 1) " +

@@ -157,7 +157,7 @@ namespace WebReports2
         else
           d2 = Period.SpanKeyword == "alltime" ? DateTime.Today : Period.DateInto.AddDays(1);
 
-        if (DateTime.Compare(d2, Period.DateInto) > 0) d2 = Period.DateInto.AddDays(1);
+        if (DateTime.Compare(d2.Date, Period.DateInto) > 0) d2 = Period.DateInto.AddDays(1);
         // Example: active 10:40 to 13:10 gives 150 minutes. The first step is 20 minutes into hour
         // 10, then 60 into 11, 60 into 12 and 10 into 13.
         intrvl = (long)(d2 - d1).TotalMinutes;

@@ -30,8 +30,8 @@ namespace WebReports2
         public override void Refresh()
         {
             base.Refresh();
-            // Only the first row is kept. With no rows DataRecord is null, and callers must allow
-            // for that.
+            // Only the first row is kept. With no rows DataRecord is an empty row, every field
+            // DBNull, so the report shows no record.
             DataTable dt = LoadData(SingleDataRecordQuery());
             if (dt.Rows.Count > 0)
             {
@@ -39,7 +39,7 @@ namespace WebReports2
             }
             else
             {
-                _DataRecord = null;
+                _DataRecord = dt.NewRow();
             }
         }
     }

@@ -37,7 +37,7 @@ namespace WebReports2
             StringBuilder sQuery = new StringBuilder(4096);
             sQuery.AppendLine("select j.start_time as bdate, j.r_service, s.name as service_name, (-j.amount) as amount, c.nick as user_name");
             sQuery.AppendLine("from job j, inventory i, service s, visit v, client c");
-            sQuery.AppendLine("where i.r_service = j.r_service and");
+            sQuery.AppendLine("where i.mdate is null and i.r_service = j.r_service and");
             sQuery.AppendLine("i.r_service = s.recno and");
             sQuery.AppendLine("j.r_visit = v.recno and");
             sQuery.AppendLine("v.r_user = c.recno and");

@@ -47,16 +47,15 @@ namespace WebReports2
     }
 
     /// <summary>
-    /// An inner join on both operators, so a shift whose stop operator is not set returns no
-    /// record.
+    /// The stop operator is an outer join, so a shift still open is found too.
     /// </summary>
     protected override string SingleDataRecordQuery()
     {
       StringBuilder query = new StringBuilder(2048);
       query.AppendLine("select s.*, cd.name as cash_desk_name, o1.nick as oper1_name, o2.nick as oper2_name");
-      query.AppendLine("from shift s, cash_desk cd, client o1, client o2");
-      query.AppendLine("where cd.recno = s.r_cash_desk and o1.recno = s.r_start_operator and o2.recno = s.r_stop_operator");
-      query.AppendFormat("and (s.recno = {0})", RECNO);
+      query.AppendLine("from ((shift s inner join cash_desk cd on cd.recno = s.r_cash_desk) inner join client o1 on o1.recno = s.r_start_operator)");
+      query.AppendLine("left join client o2 on o2.recno = s.r_stop_operator");
+      query.AppendFormat("where (s.recno = {0})", RECNO);
       query.AppendLine();
       return query.ToString();
     }

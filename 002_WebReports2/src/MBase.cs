@@ -76,6 +76,7 @@ namespace WebReports2
                 printpage.Visible = false;
                 SR = new StreamReader(MapPath("~/WebReports2Solid.css"));
                 Content = SR.ReadToEnd();
+                SR.Close();
                 StyleSolidPageView.Visible = true;
                 StyleSolidPageView.InnerText = Content;
             }

@@ -19,8 +19,8 @@ namespace WebReports2
     {
       String LogName = String.Format("{0}{1}", HostingEnvironment.ApplicationPhysicalPath, CMailReportsLog.LogFileName);
       if (File.Exists(LogName)) {
-        // Opens read-only so it can coexist with the log writer, which shares ReadWrite.
-        StreamReader TheReader = new StreamReader(new FileStream(LogName, FileMode.Open, FileAccess.Read));
+        // Opens read-only, sharing ReadWrite, so it can coexist with the log writer.
+        StreamReader TheReader = new StreamReader(new FileStream(LogName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
         String TheContent = null;
         try {
           TheContent = TheReader.ReadToEnd();

@@ -29,9 +29,10 @@ namespace WebReports2
             String recno = Request["recno"];
             if (recno != null)
             {
-                // The raw text is stored as given. DSingleCustomer converts it to a number before
-                // it reaches SQL.
-                PageData.RECNO = recno;
+                // Only a number is stored, so only digits reach the reports' SQL and filters; other
+                // text becomes "0", as in DSingleCustomer.
+                long number;
+                PageData.RECNO = long.TryParse(recno, out number) ? number.ToString() : "0";
             }
         }
 

@@ -106,22 +106,28 @@ namespace WebReports2
 			base.OnLoadComplete(e);
 
 			Object obj = Session["LoginInfo"];
-			if (
-                IsDemandLogin 
-                &&
-                (obj == null) 
-                &&
-                (Request["AccessGuid"] != WebReports2.CMailReports.AccessGuid.ToString())
-                )
+			try
 			{
-				Response.Redirect("Default.aspx", true);
+				if (
+	                IsDemandLogin 
+	                &&
+	                (obj == null) 
+	                &&
+	                (Request["AccessGuid"] != WebReports2.CMailReports.AccessGuid.ToString())
+	                )
+				{
+					Response.Redirect("Default.aspx", true);
+				}
+				else
+				{
+					Refresh();
+				}
 			}
-			else
+			finally
 			{
-				Refresh();
+				// Also when the redirect ends the request or Refresh throws.
+				_PageData.Connection.Close();
 			}
-
-			_PageData.Connection.Close();
 		}
 
 		public void BindParams(System.Web.UI.MasterPage M)

@@ -150,7 +150,12 @@ namespace WebReports2
 
 				String Period, SendTime, PeriodForError;
 
-				GetPeriodInfo(out Period, out SendTime, out OldPriorPeriod, out OldPriorSendTime, out PeriodForError);
+				if (!GetPeriodInfo(out Period, out SendTime, out OldPriorPeriod, out OldPriorSendTime, out PeriodForError))
+				{
+					ErrorMessage = PeriodForError;
+					if (m_Log != null) m_Log.LogNow(ErrorMessage);
+					return false;
+				}
 
                 if (m_Log!=null) m_Log.LogNow(String.Format("P:{0} T:{1} PP:{2} PST{3} E:{4}", Period, SendTime, OldPriorPeriod, OldPriorSendTime, PeriodForError));
 

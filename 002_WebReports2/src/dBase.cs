@@ -115,7 +115,7 @@ namespace WebReports2
 				}
 				catch
 				{
-					//Do nothing
+					throw;
 				}
 
 				return DT;
