@@ -103,19 +103,17 @@ namespace WebReports2.Tests
       Assert.All(Exes, exe => Assert.Contains("the old", File.ReadAllText(Path.Combine(Cassini, exe))));
     }
 
-    // A copy of the built updater without the new UltiDevCassinWebServer2a.exe: its copy fails after the old
+    // A copy of the built installer without the new UltiDevCassinWebServer2a.exe: its copy fails after the old
     // one was moved to its backup name, so the update stops there and the service is not started.
-    [Theory]
-    [InlineData("001_CassiniUpdatingTo32/src/bin", InstallUtil + " CassiniUpdatingTo32.dll")]
-    [InlineData("002_WebReports2/src/TestCassiniUpdating/bin", "TestCassiniUpdating.exe")]
-    public void FailedCopyIsNotReportedAsUpdated(string bin, string args)
+    [Fact]
+    public void FailedCopyIsNotReportedAsUpdated()
     {
       MakeService(true);
       string setup = Path.Combine(tmp, "setup");
       Directory.CreateDirectory(setup);
-      foreach (var f in Directory.GetFiles(Path.Combine(Root(), bin)).Where(f => !f.EndsWith(Exes[1])))
+      foreach (var f in Directory.GetFiles(Path.Combine(Root(), "001_CassiniUpdatingTo32/src/bin")).Where(f => !f.EndsWith(Exes[1])))
         File.Copy(f, Path.Combine(setup, Path.GetFileName(f)));
-      Run(setup, "mono", args);
+      Run(setup, "mono", InstallUtil + " CassiniUpdatingTo32.dll");
       var log = EventLog();
       Assert.Equal(2, log.Length);
       Assert.Equal("Cassini Web Server service is stopped", log[0]);

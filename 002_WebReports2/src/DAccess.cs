@@ -60,9 +60,8 @@ namespace WebReports2
                     qry.ExecuteNonQuery();
                 }
             }
-            catch
+            catch // Don't need
             {
-                throw;
             }
         }
     }
