@@ -5,11 +5,11 @@ set -e
 ROOT="$(cd "$(dirname "$0")" && pwd)"
 make -s -C "$ROOT/stubs/accessodbc"
 build() { flock /tmp/wr2build.lock dotnet build -nologo -v q -clp:ErrorsOnly "$ROOT/$1"; }
-build 002_WebReports2/src/WebReports2.csproj
-[ -f "$ROOT/001_CassiniUpdatingTo32/src/CassiniUpdatingTo32.csproj" ] && build 001_CassiniUpdatingTo32/src/CassiniUpdatingTo32.csproj
-[ -f "$ROOT/002_WebReports2/src/TestCassiniUpdating/TestCassiniUpdating.csproj" ] && build 002_WebReports2/src/TestCassiniUpdating/TestCassiniUpdating.csproj
+build WebReports2/src/WebReports2.csproj
+[ -f "$ROOT/CassiniUpdatingTo32/src/CassiniUpdatingTo32.csproj" ] && build CassiniUpdatingTo32/src/CassiniUpdatingTo32.csproj
+[ -f "$ROOT/WebReports2/src/TestCassiniUpdating/TestCassiniUpdating.csproj" ] && build WebReports2/src/TestCassiniUpdating/TestCassiniUpdating.csproj
 build tests/WebReports2.Tests.csproj
-SITE="$ROOT/002_WebReports2/src"
+SITE="$ROOT/WebReports2/src"
 if [ ! -f "$SITE/local.mdb" ] || [ "$SITE/local.sql" -nt "$SITE/local.mdb" ]; then
   rm -f "$SITE/local.mdb"; sqlite3 "$SITE/local.mdb" < "$SITE/local.sql"
 fi

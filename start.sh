@@ -6,7 +6,7 @@ set -e
 ROOT="$(cd "$(dirname "$0")" && pwd)"
 PORT="${PORT:-8080}"
 DATA_DIR="$(mkdir -p "${DATA_DIR:-$ROOT/data}" && cd "${DATA_DIR:-$ROOT/data}" && pwd)"
-SITE="$ROOT/002_WebReports2/src"
+SITE="$ROOT/WebReports2/src"
 
 stop() {
   for p in nginx fastcgi; do

@@ -20,7 +20,7 @@ namespace WebReports2.Tests
     static string Root()
     {
       var d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-      while (!Directory.Exists(Path.Combine(d.FullName, ".ci")) && !Directory.Exists(Path.Combine(d.FullName, "002_WebReports2")))
+      while (!Directory.Exists(Path.Combine(d.FullName, ".ci")) && !Directory.Exists(Path.Combine(d.FullName, "WebReports2")))
         d = d.Parent;
       return d.FullName;
     }
@@ -86,7 +86,7 @@ namespace WebReports2.Tests
     {
       MakeService(true);
       File.WriteAllText(Path.Combine(tmp, "state", "UltiDev Cassini Web Server for ASP.NET 2.0"), statusBefore);
-      Assert.Contains("OnCommitted", Run("001_CassiniUpdatingTo32/src/bin", "mono", InstallUtil + " CassiniUpdatingTo32.dll"));
+      Assert.Contains("OnCommitted", Run("CassiniUpdatingTo32/src/bin", "mono", InstallUtil + " CassiniUpdatingTo32.dll"));
       AssertUpdated();
     }
 
@@ -94,7 +94,7 @@ namespace WebReports2.Tests
     public void MissingRegistryKeyLogsErrorAndTouchesNothing()
     {
       MakeService(false);
-      Run("001_CassiniUpdatingTo32/src/bin", "mono", InstallUtil + " CassiniUpdatingTo32.dll");
+      Run("CassiniUpdatingTo32/src/bin", "mono", InstallUtil + " CassiniUpdatingTo32.dll");
       var log = EventLog();
       Assert.Equal(2, log.Length);
       Assert.Equal("Cassini Web Server service is stopped", log[0]);
@@ -111,7 +111,7 @@ namespace WebReports2.Tests
       MakeService(true);
       string setup = Path.Combine(tmp, "setup");
       Directory.CreateDirectory(setup);
-      foreach (var f in Directory.GetFiles(Path.Combine(Root(), "001_CassiniUpdatingTo32/src/bin")).Where(f => !f.EndsWith(Exes[1])))
+      foreach (var f in Directory.GetFiles(Path.Combine(Root(), "CassiniUpdatingTo32/src/bin")).Where(f => !f.EndsWith(Exes[1])))
         File.Copy(f, Path.Combine(setup, Path.GetFileName(f)));
       Run(setup, "mono", InstallUtil + " CassiniUpdatingTo32.dll");
       var log = EventLog();
@@ -125,7 +125,7 @@ namespace WebReports2.Tests
     public void TestCassiniUpdatingExeUpdatesCassini()
     {
       MakeService(true);
-      Run("002_WebReports2/src/TestCassiniUpdating/bin", "mono", "TestCassiniUpdating.exe");
+      Run("WebReports2/src/TestCassiniUpdating/bin", "mono", "TestCassiniUpdating.exe");
       AssertUpdated();
     }
 
@@ -133,7 +133,7 @@ namespace WebReports2.Tests
     public void WebReportsInstallerInstallsAndCommits()
     {
       Directory.CreateDirectory(tmp);
-      string output = Run("002_WebReports2/src/bin", "mono", InstallUtil + " WebReports2.dll");
+      string output = Run("WebReports2/src/bin", "mono", InstallUtil + " WebReports2.dll");
       Assert.Contains("OnAfterInstall", output);
       Assert.Contains("OnCommitted", output);
     }

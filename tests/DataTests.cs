@@ -137,7 +137,7 @@ namespace WebReports2.Tests
     public void GrtReadsTheLabelInTheLanguageOrTheDefault()
     {
       string mdb = Path.Combine(Dir, "local.mdb");
-      SiteFixture.Sqlite(mdb, ".read '" + Path.Combine(Root, "002_WebReports2", "src", "local.sql") + "'");
+      SiteFixture.Sqlite(mdb, ".read '" + Path.Combine(Root, "WebReports2", "src", "local.sql") + "'");
       using (OdbcConnection local = Open(mdb))
       {
         Assert.Equal("Overall", CAux.GRT(local, "eng", "reports", "overall", "x"));

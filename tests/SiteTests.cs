@@ -141,7 +141,7 @@ namespace WebReports2.Tests
     [Fact]
     public void LocalAccessOnlyRefusesOtherAddresses()
     {
-      string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../002_WebReports2/src/web.config");
+      string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../WebReports2/src/web.config");
       string config = File.ReadAllText(file);
       try
       {
