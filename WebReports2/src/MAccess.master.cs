@@ -9,7 +9,7 @@ using System.Web.UI.HtmlControls;
 namespace WebReports2
 {
 	/// <summary>
-    /// Summary description for PAccess.
+    /// Summary description for MAccess.
 	/// </summary>
 	public class MAccess : MasterDataUI, IFlowDataProperties
 	{
