@@ -77,21 +77,21 @@ namespace WebReports2 {
 
 			// Запоняем данные по периоду
 			object O;
-			string WhereFilter;
+			string JobFilter;
 			foreach (DataRow Row in _dtTerminals.Rows) {
 				// Only jobs whose service has r_scale 5 count toward a terminal's minutes and
 				// takings.
-				WhereFilter = string.Format("((r_station = {0}) and (r_service in (select recno from service where r_scale = 5)))", Row["recno"]);
+				JobFilter = string.Format("((r_station = {0}) and (r_service in (select recno from service where r_scale = 5)))", Row["recno"]);
 
 				// Минутки
-				O = LoadScalar(string.Format("select sum(amount) from job where (real_start_time >= #{0}# and real_start_time < #{1}# + 1) and ({2})", Period.DateFromSQL, Period.DateIntoSQL, WhereFilter));
+				O = LoadScalar(string.Format("select sum(amount) from job where (real_start_time >= #{0}# and real_start_time < #{1}# + 1) and ({2})", Period.DateFromSQL, Period.DateIntoSQL, JobFilter));
 				// A NULL sum, meaning no jobs, becomes 0 so the row is then removed.
 				Row["webrep_minutes"] = O.Equals(DBNull.Value) ? 0 : Convert.ToDouble(O);
 				
 				// Сумма
 				if (Convert.ToDouble(Row["webrep_minutes"]) != 0) {
 					// The discount is a percentage: cost 200 with discount 10 adds 200 - 20 = 180.
-					O = LoadScalar(string.Format("select sum(cost - cost * (discount / 100)) from job where (real_start_time >= #{0}# and real_start_time < #{1}# + 1) and ({2})", Period.DateFromSQL, Period.DateIntoSQL, WhereFilter));
+					O = LoadScalar(string.Format("select sum(cost - cost * (discount / 100)) from job where (real_start_time >= #{0}# and real_start_time < #{1}# + 1) and ({2})", Period.DateFromSQL, Period.DateIntoSQL, JobFilter));
 					Row["webrep_amount"] = O.Equals(DBNull.Value) ? 0 : Convert.ToDouble(O);
 				} else {
 					// Delete only marks the row, so the loop can go on; readers must skip Deleted

@@ -42,10 +42,10 @@ namespace WebReports2
     {
       base.Refresh();
 
-      DGroupJob dJop = (DGroupJob)FillProperties(new DGroupJob());
-      dJop.WhereFilter = String.Format("r_service = {0}", RECNO);
-      dJop.Refresh();
-      _dtJobs = dJop.dtJobs;
+      DGroupJob dJob = (DGroupJob)FillProperties(new DGroupJob());
+      dJob.WhereFilter = String.Format("r_service = {0}", RECNO);
+      dJob.Refresh();
+      _dtJobs = dJob.dtJobs;
     }
   }
 }

@@ -45,41 +45,41 @@ namespace WebReports2
 
       // Balance changes marked real_cash 'Y' count as top-ups; those marked 'N' count as
       // promotions.
-      object tp = LoadScalar(String.Format(
+      object dbres = LoadScalar(String.Format(
         "select sum(delta)" +
         " from balance_change" +
         " where (reg_date >= #{0}# and reg_date < #{1}# + 1) and (real_cash = 'Y')",
         Period.DateFromSQL, Period.DateIntoSQL));
       // A sum over no rows returns DBNull, so the total becomes 0.
-      _topup = tp.Equals(DBNull.Value) ? 0 : Convert.ToDouble(tp);
+      _topup = dbres.Equals(DBNull.Value) ? 0 : Convert.ToDouble(dbres);
 
-      tp = LoadScalar(String.Format(
+      dbres = LoadScalar(String.Format(
         "select sum(delta)" +
         " from balance_change" +
         " where (reg_date >= #{0}# and reg_date < #{1}# + 1) and (real_cash = 'N')",
         Period.DateFromSQL, Period.DateIntoSQL));
-      _promotion = tp.Equals(DBNull.Value) ? 0 : Convert.ToDouble(tp);
+      _promotion = dbres.Equals(DBNull.Value) ? 0 : Convert.ToDouble(dbres);
 
-      tp = LoadScalar(String.Format(
+      dbres = LoadScalar(String.Format(
         "select sum(payed_money)" +
         " from visit" +
         " where (visit_date >= #{0}# and visit_date < #{1}# + 1)",
         Period.DateFromSQL, Period.DateIntoSQL));
-      _postpaid = tp.Equals(DBNull.Value) ? 0 : Convert.ToDouble(tp);
+      _postpaid = dbres.Equals(DBNull.Value) ? 0 : Convert.ToDouble(dbres);
 
       // Promotions are left out of the total, because no cash was taken for them.
       _total = _topup + _postpaid;
 
       // The detail reports run without a filter over the same period.
-      DGroupSession dSessn = (DGroupSession)FillProperties(new DGroupSession());
-      dSessn.Refresh();
-      _dtSessions = dSessn.dtSessions;
-      DGroupTopup dGropTU = (DGroupTopup)FillProperties(new DGroupTopup());
-      dGropTU.Refresh();
-      _dtTopups = dGropTU.dtTopups;
-      DGroupService dGroipSrv = (DGroupService)FillProperties(new DGroupService());
-      dGroipSrv.Refresh();
-      _dtServices = dGroipSrv.dtServices;
+      DGroupSession dSession = (DGroupSession)FillProperties(new DGroupSession());
+      dSession.Refresh();
+      _dtSessions = dSession.dtSessions;
+      DGroupTopup dTopup = (DGroupTopup)FillProperties(new DGroupTopup());
+      dTopup.Refresh();
+      _dtTopups = dTopup.dtTopups;
+      DGroupService dService = (DGroupService)FillProperties(new DGroupService());
+      dService.Refresh();
+      _dtServices = dService.dtServices;
     }
   }
 }

@@ -33,7 +33,7 @@ namespace WebReports2
             // the page loads.
             StringBuilder SB = new StringBuilder(1024);
             SB.AppendFormat("document.getElementById('{0}').focus();", login.ClientID);
-            Page.ClientScript.RegisterStartupScript(GetType(), "fucus_to_login", SB.ToString(), true);
+            Page.ClientScript.RegisterStartupScript(GetType(), "focus_to_login", SB.ToString(), true);
 
             if (!IsPostBack)
             {

@@ -65,9 +65,9 @@ namespace WebReports2
       {
         string[] Reports = Value.Split(new char[] { ' ', ',', '.', ':' });
         foreach (string Report in Reports)
-          foreach (ListItem location in CheckBoxListReports.Items)
-            if (location.Value == Report)
-              location.Selected = true;
+          foreach (ListItem cbItem in CheckBoxListReports.Items)
+            if (cbItem.Value == Report)
+              cbItem.Selected = true;
       }
       Value = Conf.LoadConfKey("period");
       if (!String.IsNullOrEmpty(Value))
@@ -109,11 +109,11 @@ namespace WebReports2
     protected void ButtonSetMailOptions_Click(object sender, EventArgs e)
     {
       ConfMailReports Conf = new ConfMailReports(null);
-      string avalue = "";
-      foreach (ListItem location in CheckBoxListReports.Items)
-        if (location.Selected)
-          avalue += (String.Format(",{0}", location.Value));
-      Conf.SaveConfKey("reports", avalue);
+      string Reports = "";
+      foreach (ListItem cbItem in CheckBoxListReports.Items)
+        if (cbItem.Selected)
+          Reports += (String.Format(",{0}", cbItem.Value));
+      Conf.SaveConfKey("reports", Reports);
       Conf.SaveConfKey("period", RadioButtonListPeriod.SelectedIndex.ToString());
       Conf.SaveConfKey("format", RadioButtonListFormat.SelectedIndex.ToString());
       Conf.SaveConfKey("sendto", TextBoxSendTo.Text);
@@ -140,10 +140,10 @@ namespace WebReports2
       }
       CMailReports Rep = new CMailReports(null);
       Rep.m_ApplicationPath = Request.ApplicationPath;
-      string SendToURL = Request.ServerVariables["SERVER_PORT"];
-      if ((SendToURL != null) && (Rep != null))
+      string ServerPort = Request.ServerVariables["SERVER_PORT"];
+      if ((ServerPort != null) && (Rep != null))
       {
-        Rep.ServerPort = SendToURL;
+        Rep.ServerPort = ServerPort;
         Rep.LoadConfMailOptions(null);
         Rep.SendingContext = "SEND NOW";
         Rep.DoRunReportsAsync();

@@ -29,12 +29,12 @@ namespace WebReports2
                 String S = (String)Application["LocalAccessOnly"];
                 CheckBoxEnableLocalHostAccessOnly.Checked = (S.ToUpper() == "TRUE");
 
-                WebReports2.SysOptions OSO = new WebReports2.SysOptions((System.Data.Odbc.OdbcConnection)((this.Page as WebReports2.PageDataUI).PageData.Connection));
-                S = OSO.LoadOption("culture", "currency_sign");
+                WebReports2.SysOptions SO = new WebReports2.SysOptions((System.Data.Odbc.OdbcConnection)((this.Page as WebReports2.PageDataUI).PageData.Connection));
+                S = SO.LoadOption("culture", "currency_sign");
                 if ((S != null)&&(S!="")) {
 				    editCurrencySign.Text = S;
                 }
-                S = OSO.LoadOption("printer", "colorprofile");
+                S = SO.LoadOption("printer", "colorprofile");
                 if ((S != null) && (S != ""))
                 {
                     RadioButtonListPrinterProfile.SelectedIndex = Convert.ToInt32(S);
@@ -55,9 +55,9 @@ namespace WebReports2
         {
             Application["LocalAccessOnly"] = (CheckBoxEnableLocalHostAccessOnly.Checked ? "TRUE" : "FALSE");
 
-            WebReports2.SysOptions OSO = new WebReports2.SysOptions((System.Data.Odbc.OdbcConnection)((this.Page as WebReports2.PageDataUI).PageData.Connection));
-            OSO.SaveOption("culture", "currency_sign", editCurrencySign.Text);
-            OSO.SaveOption("printer", "colorprofile", RadioButtonListPrinterProfile.SelectedIndex.ToString());
+            WebReports2.SysOptions SO = new WebReports2.SysOptions((System.Data.Odbc.OdbcConnection)((this.Page as WebReports2.PageDataUI).PageData.Connection));
+            SO.SaveOption("culture", "currency_sign", editCurrencySign.Text);
+            SO.SaveOption("printer", "colorprofile", RadioButtonListPrinterProfile.SelectedIndex.ToString());
         }
 
         protected void ButtonCancelOptions_Click(object sender, EventArgs e)

@@ -26,7 +26,7 @@ namespace WebReports2
 	[System.ComponentModel.ToolboxItem(false)]
 	public class WebServiceReports : System.Web.Services.WebService
 	{
-		private String m_SerPort;
+		private String m_ServerPort;
 		private OdbcConnection Conn;
         private CMailReportsLog m_Log;
 
@@ -41,7 +41,7 @@ namespace WebReports2
 
 			ErrorMessage = "All right!-)";
 
-			String S = m_SerPort;
+			String S = m_ServerPort;
 
 			if (S == null) {
 				S = Context.Request.ServerVariables["SERVER_PORT"];
@@ -71,9 +71,9 @@ namespace WebReports2
 			aPriorPeriod = "";
 			aPriorSendTime = "";
 
-			ConfMailReports CMRConfMailReports = new ConfMailReports(Conn);
+			ConfMailReports Conf = new ConfMailReports(Conn);
 
-			aPeriod = CMRConfMailReports.LoadConfKey("period");
+			aPeriod = Conf.LoadConfKey("period");
 
 			if (aPeriod == "") {
 				ErrorMessage = String.Format("Parameters {0} of sending mail is not defined", "period");
@@ -87,15 +87,15 @@ namespace WebReports2
 				case "2": aPeriod = "yesterday"; break;
 			}
 
-			aSendTime = CMRConfMailReports.LoadConfKey("sendtime");
+			aSendTime = Conf.LoadConfKey("sendtime");
 
 			if (aSendTime == "") {
 				ErrorMessage = String.Format("Parameters {0} of sending mail is not defined", "sendtime");
 				return false;
 			}
 
-			aPriorPeriod = CMRConfMailReports.LoadConfKey("priorperiod");
-			aPriorSendTime = CMRConfMailReports.LoadConfKey("priorsendtime");
+			aPriorPeriod = Conf.LoadConfKey("priorperiod");
+			aPriorSendTime = Conf.LoadConfKey("priorsendtime");
 
 			ErrorMessage = "All right!-)";
 
@@ -107,10 +107,10 @@ namespace WebReports2
 
 			ErrorMessage = "All right!-)";
 
-			ConfMailReports CMRConfMailReports = new ConfMailReports(Conn);
+			ConfMailReports Conf = new ConfMailReports(Conn);
 
-			CMRConfMailReports.SaveConfKey("priorperiod", aPriorPeriod);
-			CMRConfMailReports.SaveConfKey("priorsendtime", aPriorSendTime);
+			Conf.SaveConfKey("priorperiod", aPriorPeriod);
+			Conf.SaveConfKey("priorsendtime", aPriorSendTime);
 
 			return Result;
 		}
@@ -146,18 +146,18 @@ namespace WebReports2
 
 				System.Globalization.CultureInfo CultInfo = System.Globalization.CultureInfo.CreateSpecificCulture("en-US");
 
-				m_SerPort = Context.Request.ServerVariables["SERVER_PORT"];
+				m_ServerPort = Context.Request.ServerVariables["SERVER_PORT"];
 
-				String Period, SendTime, PeriodForError;
+				String Period, SendTime, PeriodErrorMessage;
 
-				if (!GetPeriodInfo(out Period, out SendTime, out OldPriorPeriod, out OldPriorSendTime, out PeriodForError))
+				if (!GetPeriodInfo(out Period, out SendTime, out OldPriorPeriod, out OldPriorSendTime, out PeriodErrorMessage))
 				{
-					ErrorMessage = PeriodForError;
+					ErrorMessage = PeriodErrorMessage;
 					if (m_Log != null) m_Log.LogNow(ErrorMessage);
 					return false;
 				}
 
-                if (m_Log!=null) m_Log.LogNow(String.Format("P:{0} T:{1} PP:{2} PST{3} E:{4}", Period, SendTime, OldPriorPeriod, OldPriorSendTime, PeriodForError));
+                if (m_Log!=null) m_Log.LogNow(String.Format("P:{0} T:{1} PP:{2} PST{3} E:{4}", Period, SendTime, OldPriorPeriod, OldPriorSendTime, PeriodErrorMessage));
 
 				DateTime dtOldPriorTime;
 				if (String.IsNullOrEmpty(OldPriorSendTime))

@@ -61,14 +61,14 @@ namespace TestCassiniUpdating
             //Copy files to the program directory
             try
             {
-                string myCW = (string)Microsoft.Win32.Registry.LocalMachine.OpenSubKey(
+                string myCassiniFolder = (string)Microsoft.Win32.Registry.LocalMachine.OpenSubKey(
                     string.Format(@"SYSTEM\CurrentControlSet\services\{0}", ServiceForCassiniWebServer)).GetValue("ImagePath");
-                myCW = myCW.Trim(new char[] { '"' });
-                myCW = Path.GetDirectoryName(myCW);
+                myCassiniFolder = myCassiniFolder.Trim(new char[] { '"' });
+                myCassiniFolder = Path.GetDirectoryName(myCassiniFolder);
                 string myWebReportPath = Assembly.GetExecutingAssembly().Location;
                 myWebReportPath = Path.GetDirectoryName(myWebReportPath);
-                CopyWithBackup(myWebReportPath, myCW, @"UltiDevCassinWebServer2.exe");
-                CopyWithBackup(myWebReportPath, myCW, @"UltiDevCassinWebServer2a.exe");
+                CopyWithBackup(myWebReportPath, myCassiniFolder, @"UltiDevCassinWebServer2.exe");
+                CopyWithBackup(myWebReportPath, myCassiniFolder, @"UltiDevCassinWebServer2a.exe");
             }
             catch (Exception ex)
             {
