@@ -63,7 +63,7 @@ namespace WebReports2
     /// </summary>
     private String ResponseFromServer(String requestUriString)
     {
-      WebRequest TheRequest = (WebRequest) WebRequest.Create(requestUriString);
+      WebRequest TheRequest = WebRequest.Create(requestUriString);
       TheRequest.Credentials = CredentialCache.DefaultCredentials;
       HttpWebResponse TheResponse = (HttpWebResponse) TheRequest.GetResponse();
       Stream dataStream = TheResponse.GetResponseStream();

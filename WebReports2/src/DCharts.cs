@@ -307,8 +307,7 @@ namespace WebReports2 {
     public void SaveToSession(string ID, HttpSessionState Session) {
       using (MemoryStream F = new MemoryStream()) {
         _bitmap.Save(F, ImageFormat.Png);
-        byte[] O = F.ToArray();
-        Session[ID] = O;
+        Session[ID] = F.ToArray();
       }
     }
 

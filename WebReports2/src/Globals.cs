@@ -86,7 +86,7 @@ namespace WebReports2 {
             if (C is HyperLink) {
               HyperLinkCount++;
               Link = (HyperLink)C;
-              Cell.Attributes["onclick"] = string.Format("location.assign('{0}');", ((HyperLink)C).NavigateUrl);
+              Cell.Attributes["onclick"] = string.Format("location.assign('{0}');", Link.NavigateUrl);
               Cell.Attributes["onmouseover"] = "this.style.cursor='hand';";
             }
           }

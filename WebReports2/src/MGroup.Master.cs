@@ -16,8 +16,7 @@ namespace WebReports2
 		{
 			get
 			{
-				PageDataUI PDUI = Page as PageDataUI;
-				return (DGroup)(object)PDUI.PageData;
+				return (DGroup)(Page as PageDataUI).PageData;
 			}
 		}
 

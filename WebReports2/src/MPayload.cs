@@ -19,8 +19,7 @@ namespace WebReports2
 		{
 			get
 			{
-				PageDataUI PDUI = Page as PageDataUI;
-				return (DPayload)(object)PDUI.PageData;
+				return (DPayload)(Page as PageDataUI).PageData;
 			}
 		}
 

@@ -9,8 +9,7 @@ namespace WebReports2 {
       WebServiceReports WSR = new WebServiceReports();
       string Res = "";
       // On failure Res carries the message shown to the caller; on success it is ignored.
-      bool C = WSR.StartInternal(out Res);
-      if (!C) {
+      if (!WSR.StartInternal(out Res)) {
         ResultOfCallStartInternal.InnerText = Res;
         return;
       }
