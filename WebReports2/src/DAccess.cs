@@ -33,7 +33,7 @@ namespace WebReports2
         {   
             base.Refresh();
             
-            System.Text.StringBuilder sql = new System.Text.StringBuilder(2048);
+            System.Text.StringBuilder sql = new System.Text.StringBuilder(CAux.SMALL_STRING_BUFFER);
 
             sql.AppendLine("select c.*");
             sql.AppendLine("from client c");

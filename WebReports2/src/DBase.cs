@@ -80,7 +80,7 @@ namespace WebReports2
 		{
 			CultInfo = CultureInfo.CreateSpecificCulture("en-US");
 
-			StringBuilder SQLStatement = new StringBuilder(2048);
+			StringBuilder SQLStatement = new StringBuilder(CAux.SMALL_STRING_BUFFER);
 
 			SQLStatement.AppendLine("select val from sys_options where name = 'club_name'");
 

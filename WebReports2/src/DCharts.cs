@@ -55,10 +55,7 @@ namespace WebReports2 {
     private const int cBarWidth1 = 30;
     private const int cBarSpan2 = 10;
     private const int cBarWidth2 = 20;
-    /// <summary>
-    /// The small gap reuses the value 5 of cItemCount1.
-    /// </summary>
-    private const int cBarSpan3 = cItemCount1;
+    private const int cBarSpan3 = 5;
     private const int cBarWidth3 = 12;
 
     private const int cDefaultHeight = 200;
@@ -73,7 +70,7 @@ namespace WebReports2 {
     private const int cMaxPercentSum = 90;
     private const int cMaxLegendNumber = 8;
     private const int cPieLegendBoxWidth = 10;
-    private const int cPieLegendBoxSpan = cItemCount1;
+    private const int cPieLegendBoxSpan = 5;
     private const string cOthersCaption = "Others";
 
     private int _height;

@@ -40,7 +40,7 @@ namespace WebReports2
     {
       base.Refresh();
 
-      StringBuilder SQLExpression = new StringBuilder(2048);
+      StringBuilder SQLExpression = new StringBuilder(CAux.SMALL_STRING_BUFFER);
 
       SQLExpression.AppendLine("select c.*, sp.name as pricing_name, c2.nick as owner_name");
       SQLExpression.AppendLine("from client c, service_plan sp, client c2");

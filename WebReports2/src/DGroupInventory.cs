@@ -39,7 +39,7 @@ namespace WebReports2
         {
             base.Refresh();
 
-            System.Text.StringBuilder sql = new System.Text.StringBuilder(4096);
+            System.Text.StringBuilder sql = new System.Text.StringBuilder(CAux.NORMAL_STRING_BUFFER);
 
             sql.AppendLine("select i.*, s.name as service_name, s.recno as service_recno from");
             sql.AppendLine("(select i.r_service, sum(i.amount) as amount from");

@@ -25,7 +25,7 @@ namespace WebReports2
     {
       base.Refresh();
 
-      StringBuilder SQLExpression = new StringBuilder(2048);
+      StringBuilder SQLExpression = new StringBuilder(CAux.SMALL_STRING_BUFFER);
       SQLExpression.AppendLine("select j.*, j.cost - j.cost * (j.discount / 100) as cost2, v.name as session_name, s.name as service_name");
       SQLExpression.AppendLine("from job j, visit v, service s");
       SQLExpression.AppendLine("where (j.r_visit = v.recno) and (j.r_service = s.recno)");

@@ -41,7 +41,7 @@ namespace WebReports2
     {
       base.Refresh();
 
-      StringBuilder SQLExpression = new StringBuilder(2048);
+      StringBuilder SQLExpression = new StringBuilder(CAux.SMALL_STRING_BUFFER);
       SQLExpression.AppendLine("select s.*, su.unit_name");
       SQLExpression.AppendLine("from service s, scale_unit su");
       SQLExpression.AppendLine("where (s.r_scale_unit = su.recno)");

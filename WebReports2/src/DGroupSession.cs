@@ -23,7 +23,7 @@ namespace WebReports2
         {
             base.Refresh();
 
-            StringBuilder sQuery = new StringBuilder(2048);
+            StringBuilder sQuery = new StringBuilder(CAux.SMALL_STRING_BUFFER);
             sQuery.AppendLine("select * from visit");
             sQuery.AppendFormat("where (visit_date >= #{0}# and visit_date < #{1}# + 1)", Period.DateFromSQL, Period.DateIntoSQL);
             sQuery.AppendLine();

@@ -25,7 +25,7 @@ namespace WebReports2
     {                   
       base.Refresh();
       //==daset query
-      StringBuilder StrSQL = new StringBuilder(4096);
+      StringBuilder StrSQL = new StringBuilder(CAux.NORMAL_STRING_BUFFER);
       StrSQL.AppendLine("select s.*, cd.name as cash_desk_name, o1.nick as oper1_name, o2.nick as oper2_name");
       StrSQL.AppendLine("from shift s, cash_desk cd, client o1, client o2");
       StrSQL.AppendLine("where cd.recno = s.r_cash_desk and o1.recno = s.r_start_operator and o2.recno = s.r_stop_operator");

@@ -26,7 +26,7 @@ namespace WebReports2
 		{
 			base.Refresh();
 
-			StringBuilder SQLStatement = new StringBuilder(4096);
+			StringBuilder SQLStatement = new StringBuilder(CAux.NORMAL_STRING_BUFFER);
 
 			SQLStatement.AppendLine("select s.*, (s.balance_delta+s.paid_amount) as total_amount from (");
 			SQLStatement.AppendLine("select c.recno as client_recno, c.nick as client_nick");

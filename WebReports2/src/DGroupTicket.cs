@@ -28,7 +28,7 @@ namespace WebReports2
         {
             base.Refresh();
 
-            StringBuilder SB = new StringBuilder(4096);
+            StringBuilder SB = new StringBuilder(CAux.NORMAL_STRING_BUFFER);
             // The owner's nick comes from a second join on client, through r_owner.
             SB.AppendLine("select c.*, sp.name as pricing_name, c2.nick as owner_name");
             SB.AppendLine("from client c, service_plan sp, client c2");

@@ -44,7 +44,7 @@ namespace WebReports2
         {
             base.Refresh();
             
-            System.Text.StringBuilder sql = new System.Text.StringBuilder(2048);
+            System.Text.StringBuilder sql = new System.Text.StringBuilder(CAux.SMALL_STRING_BUFFER);
 
             sql.AppendLine("select bc.*, c.nick as customer_name, bcnum.num as receipt_num");
             sql.AppendLine("from balance_change bc, client c,");

@@ -24,7 +24,7 @@ namespace WebReports2
         {
             base.Refresh();
 
-            StringBuilder SB = new StringBuilder(4096);
+            StringBuilder SB = new StringBuilder(CAux.NORMAL_STRING_BUFFER);
             // The columns are the visit start, the visit close and the job amount, used as
             // minutes.
             SB.AppendLine("select v.visit_date as date_of_start_visit, v.close_date as date_of_close_visit, j.amount as minutes_of_visit");

@@ -35,7 +35,7 @@ namespace WebReports2
     {
       base.Refresh();
 
-      StringBuilder SQLExpression = new StringBuilder(2048);
+      StringBuilder SQLExpression = new StringBuilder(CAux.SMALL_STRING_BUFFER);
 
       SQLExpression.AppendLine("select j.real_start_time as job_real_start_time, j.amount as job_amount, c.fname as client_fname, c.address as client_address, c.gender as client_gender, c.phone as client_phone, c.document as client_document, c.nick as client_nick, v.visit_date as visit_visit_date, s.name as station_name");
       SQLExpression.AppendLine("from job j, station s, visit v, client c, service srv");

@@ -47,7 +47,7 @@ namespace WebReports2
 
         protected override String SingleDataRecordQuery()
         {
-            StringBuilder SB = new StringBuilder(2048);
+            StringBuilder SB = new StringBuilder(CAux.SMALL_STRING_BUFFER);
             // The service plan is joined so the customer view can show its pricing name.
             SB.AppendLine("select c.*, sp.name as pricing_name");
             SB.AppendLine("from client c, service_plan sp");

@@ -23,7 +23,7 @@ namespace WebReports2
         //select data for current report
         protected override string SingleDataRecordQuery()
         {
-            StringBuilder sQuery = new StringBuilder(2048);
+            StringBuilder sQuery = new StringBuilder(CAux.SMALL_STRING_BUFFER);
             sQuery.AppendFormat("select * from service where recno = {0}", RECNO);
             sQuery.AppendLine();
             return sQuery.ToString();
@@ -34,7 +34,7 @@ namespace WebReports2
         {
             base.Refresh();
 
-            StringBuilder sQuery = new StringBuilder(4096);
+            StringBuilder sQuery = new StringBuilder(CAux.NORMAL_STRING_BUFFER);
             sQuery.AppendLine("select j.start_time as bdate, j.r_service, s.name as service_name, (-j.amount) as amount, c.nick as user_name");
             sQuery.AppendLine("from job j, inventory i, service s, visit v, client c");
             sQuery.AppendLine("where i.mdate is null and i.r_service = j.r_service and");

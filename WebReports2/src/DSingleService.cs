@@ -29,7 +29,7 @@ namespace WebReports2
 
     protected override string SingleDataRecordQuery()
     {
-      StringBuilder query = new StringBuilder(2048);
+      StringBuilder query = new StringBuilder(CAux.SMALL_STRING_BUFFER);
       query.AppendFormat("select * from service where recno = {0}", RECNO);
       query.AppendLine();
       return query.ToString();

@@ -33,7 +33,7 @@ namespace WebReports2
 
     protected override string SingleDataRecordQuery()
     {
-      StringBuilder S = new StringBuilder(2048);
+      StringBuilder S = new StringBuilder(CAux.SMALL_STRING_BUFFER);
 
       S.AppendLine("select v.*, sp.name as pricing_name");
       S.AppendLine("from visit v, service_plan sp");

@@ -51,7 +51,7 @@ namespace WebReports2
     /// </summary>
     protected override string SingleDataRecordQuery()
     {
-      StringBuilder query = new StringBuilder(2048);
+      StringBuilder query = new StringBuilder(CAux.SMALL_STRING_BUFFER);
       query.AppendLine("select s.*, cd.name as cash_desk_name, o1.nick as oper1_name, o2.nick as oper2_name");
       query.AppendLine("from ((shift s inner join cash_desk cd on cd.recno = s.r_cash_desk) inner join client o1 on o1.recno = s.r_start_operator)");
       query.AppendLine("left join client o2 on o2.recno = s.r_stop_operator");
@@ -108,7 +108,7 @@ namespace WebReports2
     {
       base.Refresh();
 
-      StringBuilder query = new StringBuilder(2048);
+      StringBuilder query = new StringBuilder(CAux.SMALL_STRING_BUFFER);
       query.AppendLine("select * from paid");
       // Adding 1 to the end date makes the last day inclusive: from 01.03 to 01.03 covers the
       // whole of 1 March.

@@ -32,7 +32,7 @@ namespace WebReports2
 
     protected override string SingleDataRecordQuery()
     {
-      System.Text.StringBuilder SQLExpression = new System.Text.StringBuilder(2048);
+      System.Text.StringBuilder SQLExpression = new System.Text.StringBuilder(CAux.SMALL_STRING_BUFFER);
 
       SQLExpression.AppendFormat("select * from station where recno = {0}", RECNO);
       SQLExpression.AppendLine();

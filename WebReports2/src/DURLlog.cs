@@ -27,7 +27,7 @@ namespace WebReports2
     {
       base.Refresh();
       if (ConnectionTraffic != null) { 
-        StringBuilder StrSQL = new StringBuilder(2048);    
+        StringBuilder StrSQL = new StringBuilder(CAux.SMALL_STRING_BUFFER);    
         StrSQL.AppendLine("select * from URL");
         StrSQL.AppendLine("where");
         StrSQL.AppendLine(WhereDateBetween("url_date"));
